@@ -37,7 +37,7 @@ namespace ValviLix.Analytics
 			
 			if(queue.Count > 0 ){
 			IAnalyticsRecord analyticsRecord = (IAnalyticsRecord) queue.Peek ();
-				LogEmitter.Debug ("InMemoryAnalyticsRecordQueue - Analytics Record Enqueued: " + analyticsRecord.RecordName);
+				LogEmitter.Debug ("InMemoryAnalyticsRecordQueue - Analytics Record Peeked: " + analyticsRecord.RecordName);
 				return analyticsRecord;
 			}
 			return null;
