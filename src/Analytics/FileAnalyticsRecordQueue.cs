@@ -150,9 +150,9 @@ namespace ValviLix.Analytics
 			FileStream fileStream = File.OpenRead (frontOfQueuePath);
 			StreamReader streamReader = new StreamReader (fileStream);
 			string unserializedRecord = streamReader.ReadLine ();
-			analyticsRecord = analyticsRecordSerializer.Deserialize (unserializedRecord);
 			streamReader.Close ();
 			fileStream.Close ();
+			analyticsRecord = analyticsRecordSerializer.Deserialize (unserializedRecord);
 			return analyticsRecord;
 		}
 			
