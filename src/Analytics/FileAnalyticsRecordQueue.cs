@@ -88,8 +88,7 @@ namespace ValviLix.Analytics
 		public void Enqueue (IAnalyticsRecord e)
 		{
 			flushQueueBufferIfStale (getBackOfQueuePath (), 5);
-			string serializedRecord = string.Empty;
-			serializedRecord = analyticsRecordSerializer.Serialize (e);
+			string serializedRecord = analyticsRecordSerializer.Serialize (e);
 			StreamWriter streamWriter = File.AppendText (getBackOfQueuePath ());
 			streamWriter.Write (serializedRecord);
 			streamWriter.WriteLine ();
@@ -178,8 +177,7 @@ namespace ValviLix.Analytics
 			flushQueueBufferIfStale (getBackOfQueuePath (), 5);
 			int size = 0;
 			DirectoryInfo dirInfo = new DirectoryInfo(queueDirectoryPath);
-			FileInfo[] files = null;
-			files = dirInfo.GetFiles ();
+			FileInfo[] files = dirInfo.GetFiles ();
 			foreach (var file in files) {
 				if (file.Name.EndsWith (".queue")) {
 					size += (int)file.Length;
@@ -226,8 +224,7 @@ namespace ValviLix.Analytics
 		/// </summary>
 		private void flushQueueBuffer (string bufferPath)
 		{
-			int recordCount = 0;
-			recordCount = QueueFile.GetRecordCountByInspection (bufferPath);
+			int recordCount = QueueFile.GetRecordCountByInspection (bufferPath);
 
 			if (recordCount > 0) {
 				string fileTimestamp = QueueFile.CreateFileTimestamp ();
