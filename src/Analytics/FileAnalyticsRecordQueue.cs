@@ -17,8 +17,7 @@ namespace ValviLix.Analytics
 			public static string GetFileName(string path)
 			{
 				string[] pathSegments = path.Split (Path.DirectorySeparatorChar);
-				string fileName = pathSegments [pathSegments.Length - 1];
-				return fileName;
+				return pathSegments [pathSegments.Length - 1];
 			}
 
 			/// <summary>
@@ -33,8 +32,7 @@ namespace ValviLix.Analytics
 			{
 				string[] nameAndExtension = fileName.Split ('.');
 				string[] timestampAndCount = nameAndExtension [0].Split ('-');
-				string timestamp = timestampAndCount [0];
-				return timestamp;
+				return timestampAndCount [0];
 			}
 
 			/// <summary>
@@ -45,8 +43,7 @@ namespace ValviLix.Analytics
 			{
 				string[] nameAndExtension = fileName.Split ('.');
 				string[] timestampAndCount = nameAndExtension [0].Split ('-');
-				int recordCount = Convert.ToInt32 (timestampAndCount [timestampAndCount.Length - 1]);
-				return recordCount;
+				return Convert.ToInt32 (timestampAndCount [timestampAndCount.Length - 1]);
 			}
 
 			/// <summary>
@@ -103,7 +100,6 @@ namespace ValviLix.Analytics
 		public IAnalyticsRecord Dequeue ()
 		{
 			flushQueueBufferIfStale (getBackOfQueuePath (), 5);
-			IAnalyticsRecord analyticsRecord = null;
 			string frontOfQueuePath = getFrontOfQueuePath ();
 			if (frontOfQueuePath == null)
 				return null;
@@ -134,15 +130,12 @@ namespace ValviLix.Analytics
 
 			// Deserializing comes after the file is deleted, so if it fails the record is already
 			// gone from disk.
-			analyticsRecord = analyticsRecordSerializer.Deserialize (unserializedRecord);
-
-			return analyticsRecord;
+			return analyticsRecordSerializer.Deserialize (unserializedRecord);
 		}
 
 		public IAnalyticsRecord Peek ()
 		{
 			flushQueueBufferIfStale (getBackOfQueuePath (), 5);
-			IAnalyticsRecord analyticsRecord = null;
 			string frontOfQueuePath = getFrontOfQueuePath ();
 			if (frontOfQueuePath == null)
 				return null;
@@ -151,8 +144,7 @@ namespace ValviLix.Analytics
 			string unserializedRecord = streamReader.ReadLine ();
 			streamReader.Close ();
 			fileStream.Close ();
-			analyticsRecord = analyticsRecordSerializer.Deserialize (unserializedRecord);
-			return analyticsRecord;
+			return analyticsRecordSerializer.Deserialize (unserializedRecord);
 		}
 			
 		/// <summary>
@@ -188,8 +180,7 @@ namespace ValviLix.Analytics
 
 		private string getBackOfQueuePath()
 		{
-			string backOfQueuePath = queueDirectoryPath + Path.DirectorySeparatorChar + "queueBuffer.tmp";
-			return backOfQueuePath;
+			return queueDirectoryPath + Path.DirectorySeparatorChar + "queueBuffer.tmp";
 		}
 
 		/// <summary>
